@@ -1,0 +1,47 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class StoreView : MonoBehaviour
+{
+    public void OnFreeCoinsClicked()
+    {
+        AudioManager.SharedInstance.PlayButtonClickedSound();
+        // Assigning replaces any earlier callback, so only the most recent request credits the
+        // reward.
+        AdsManager.SharedInstance.OnRewardedVideoCompleted = (reward) =>
+        {
+            UIManager.SharedInstance.PlayerCash = UIManager.SharedInstance.PlayerCash + reward;
+        };
+        AdsManager.SharedInstance.ShowRewardedVideo();
+    }
+
+    public void OnNoAdsClicked()
+    {
+        PurchaseNonConsumableItem(0);
+    }
+
+    public void OnUnlockLevelsClickedClicked()
+    {
+        PurchaseNonConsumableItem(1);
+    }
+
+    public void OnUnlockHeroesClickedClicked()
+    {
+        PurchaseNonConsumableItem(2);
+    }
+
+    public void OnGetAllClicked()
+    {
+        PurchaseNonConsumableItem(3);
+    }
+
+    /// <summary>
+    /// Indices 0..3 select no-ads, levels, heroes and everything, in the order the buttons pass
+    /// them.
+    /// </summary>
+    void PurchaseNonConsumableItem(int index)
+    {
+        IAPController.SharedInstance.PurchaseNonConsumableProduct(index);
+    }
+}
