@@ -13,6 +13,17 @@ namespace StarterPack
     /// </summary>
     public class Configuration : MonoBehaviour
     {
+        /// <summary>
+        /// Positions of the reward products in the in-app purchase lists.
+        /// </summary>
+        public enum Instance_IAPs
+        {
+	        remove_all_ads,
+	        unlock_all_levels,
+	        unlock_all_skins,
+	        all_access
+        }
+
         private static Configuration _instance;
 
         [Header("InApp Purchase")]

@@ -99,6 +99,22 @@ namespace ThirdParty.IAP
 
 		public void RestoreNonConsumableItems()
 		{
+			if (!IsInitialized())
+			{
+				if (OnInAppPurchaseFailed != null)
+				{
+					OnInAppPurchaseFailed("RestorePurchases FAIL. Not initialized.");
+				}
+				return;
+			}
+
+			Debug.Log("RestorePurchases started ...");
+
+			// Restored purchases come back through ProcessPurchase, which awards them like new ones.
+			m_StoreExtensionProvider.GetExtension<IGooglePlayStoreExtensions>().RestoreTransactions((result) =>
+			{
+				Debug.Log("RestorePurchases continuing: " + result + ". If no further messages, no purchases available to restore.");
+			});
 		}
 
 
