@@ -43,11 +43,17 @@ namespace Game.Tests
 		public static string ToLevel(int level = 1) => Run("click Play", "click Next", "click " + level, "wait 0.1");
 
 		/// <summary>Runs the commands and returns what they printed.</summary>
-		public static string Run(params string[] commands)
+		public static string Run(params string[] commands) => Capture(() =>
 		{
-			int from = output.GetStringBuilder().Length;
 			foreach (var command in commands)
 				Commands.Run(command);
+		});
+
+		/// <summary>Runs the action and returns what it printed.</summary>
+		public static string Capture(Action action)
+		{
+			int from = output.GetStringBuilder().Length;
+			action();
 			return output.ToString().Substring(from);
 		}
 
@@ -63,6 +69,6 @@ namespace Game.Tests
 			target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
 
 		private static FieldInfo FieldOf(object target, string field) =>
-			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
 	}
 }
