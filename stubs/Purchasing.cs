@@ -9,7 +9,7 @@ using UnityEngine.Purchasing.Security;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { Consumable, NonConsumable }
 
 	public enum PurchaseProcessingResult { Complete, Pending }
 

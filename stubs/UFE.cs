@@ -3,7 +3,7 @@
 using System;
 using System.Reflection;
 
-public enum GameMode { VersusMode, TrainingRoom, StoryMode }
+public enum GameMode { VersusMode, TrainingRoom }
 
 public class CharacterInfo
 {
@@ -26,7 +26,7 @@ public class AICondition { }
 
 public enum AIDesirability { TheWorstOption, VeryUndesirable, Undesirable, NotBad, Desirable, VeryDesirable, TheBestOption }
 
-public enum AIAttackDesirabilityCalculation { Average, Max, Min }
+public enum AIAttackDesirabilityCalculation { Average, Max }
 
 public static class CloneObject
 {

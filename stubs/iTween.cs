@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	public enum EaseType { linear }
 
@@ -62,6 +62,6 @@ public class iTween : MonoBehaviour
 			return;
 		}
 		float phase = t % 2f;
-		apply(loopType == LoopType.pingPong && phase > 1f ? 2f - phase : loopType == LoopType.loop ? t % 1f : phase);
+		apply(phase > 1f ? 2f - phase : phase);
 	}
 }

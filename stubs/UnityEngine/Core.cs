@@ -212,9 +212,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		private static System.Random generator = new System.Random();
+		private static readonly System.Random generator = new System.Random();
 
-		public static void InitState(int seed) => generator = new System.Random(seed);
 		/// <summary>The upper bound is excluded, as in Unity's int overload.</summary>
 		public static int Range(int min, int max) => max > min ? generator.Next(min, max) : min;
 	}
@@ -275,9 +274,7 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture.name };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name };
 	}
 
 	public class WaitForSeconds
@@ -315,7 +312,7 @@ namespace UnityEngine
 		public string url { get; }
 		public bool isDone => download.IsCompleted;
 		public string error => download.IsFaulted ? download.Exception.InnerException.Message : null;
-		public byte[] bytes => download.IsCompletedSuccessfully ? download.Result : new byte[0];
+		private byte[] bytes => download.IsCompletedSuccessfully ? download.Result : new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
 		public Texture2D texture => new Texture2D(bytes) { name = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath) };
 

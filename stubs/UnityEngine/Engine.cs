@@ -111,8 +111,10 @@ namespace UnityEngine
 		{
 			foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
 			{
-				if (mb.destroyed || !go.activeInHierarchy)
+				if (!go.activeInHierarchy)
 					return;
+				if (mb.destroyed)
+					continue;
 				if (!mb.awoken)
 				{
 					mb.awoken = true;
@@ -206,7 +208,7 @@ namespace UnityEngine
 			calls.Add(new Call { owner = owner, method = method, due = Time.time + delay, repeat = repeat });
 
 		internal static void CancelCalls(MonoBehaviour owner, string method) =>
-			calls.RemoveAll(c => c.owner == owner && (method == null || c.method == method));
+			calls.RemoveAll(c => c.owner == owner && c.method == method);
 
 		private static void RunCalls()
 		{

@@ -197,7 +197,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) => Engine.AddCall(this, methodName, time, -1f);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddCall(this, methodName, time, repeatRate);
-		public void CancelInvoke() => Engine.CancelCalls(this, null);
 		public void CancelInvoke(string methodName) => Engine.CancelCalls(this, methodName);
 		public void StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
 		public static void print(object message) => Debug.Log(message);

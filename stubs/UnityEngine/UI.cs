@@ -55,11 +55,11 @@ namespace UnityEngine.EventSystems
 	{
 		public static EventSystem current { get; private set; }
 
-		public GameObject currentSelectedGameObject { get; private set; }
+		private GameObject selected;
 
 		private void OnEnable() => current = this;
 
-		public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+		public void SetSelectedGameObject(GameObject selected) => this.selected = selected;
 	}
 }
 

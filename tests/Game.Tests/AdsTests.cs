@@ -53,11 +53,11 @@ namespace Game.Tests
 		public void LevelResultsShowAnInterstitialThreeTimesInFive()
 		{
 			Play.ToMainMenu();
-			Random.InitState(5);
 			int shown = 0;
 			for (int i = 0; i < 200; i++)
 				shown += Count(Play.Run("call AdsManager.ShowAds LevelFailed"), "interstitial shown");
-			Assert.InRange(shown, 100, 140);
+			// 120 expected; the range is over four standard deviations wide.
+			Assert.InRange(shown, 90, 150);
 		}
 
 		[Fact]

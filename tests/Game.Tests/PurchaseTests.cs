@@ -52,7 +52,7 @@ namespace Game.Tests
 		{
 			Play.ToMainMenu();
 			var product = new Product(new ProductDefinition(Id + "noads", ProductType.NonConsumable), "{\"Store\":\"GooglePlay\"}");
-			var result = PurchaseProcessingResult.Pending;
+			PurchaseProcessingResult? result = null;
 			string output = Play.Capture(() => result = IAPManager.SharedInstance.ProcessPurchase(new PurchaseEventArgs(product)));
 			Assert.Equal(PurchaseProcessingResult.Complete, result);
 			Assert.Contains("Invalid receipt, not unlocking content", output);
