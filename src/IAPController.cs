@@ -168,6 +168,17 @@ public class IAPController : MonoBehaviour
             UIManager.SharedInstance.UnlockAllLevels();            
             UserHeroController.SharedInstance.UnlockAllHeroes();            
         }
+        else
+        {
+            // A hero's own product (primaryUnlockValue for IAP, secondaryUnlockValue for Both) unlocks that hero.
+            UserHeroMetadata meta;
+            for (int i = 0; (meta = UserHeroController.SharedInstance.GetUserUnlockMeta(i)) != null; i++)
+            {
+                if ((meta.unlockCriteria == HeroUnlockCriteria.IAP && purchasedProduct.Equals(GetProductID(meta.primaryUnlockValue)))
+                    || (meta.unlockCriteria == HeroUnlockCriteria.Both && purchasedProduct.Equals(GetProductID(meta.secondaryUnlockValue))))
+                    UserHeroController.SharedInstance.OnUserHeroUnlockedSuccessfully(i);
+            }
+        }
     }
     #endregion // AWARD_IAP
 }

@@ -27,11 +27,13 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData("noads", true, false, false)]
-		[InlineData("unlocklevels", false, true, false)]
-		[InlineData("unlockheroes", false, false, true)]
-		[InlineData("allaccess", true, true, true)]
-		public void ASuccessfulPurchaseAwardsItsProduct(string product, bool noAds, bool levels, bool heroes)
+		[InlineData("noads", true, false, false, -1)]
+		[InlineData("unlocklevels", false, true, false, -1)]
+		[InlineData("unlockheroes", false, false, true, -1)]
+		[InlineData("allaccess", true, true, true, -1)]
+		[InlineData("hero.ranger", false, false, false, 3)]
+		[InlineData("hero.titan", false, false, false, 4)]
+		public void ASuccessfulPurchaseAwardsItsProduct(string product, bool noAds, bool levels, bool heroes, int hero)
 		{
 			Play.ToMainMenu();
 			Play.Run("click Play", "click Next");
@@ -43,6 +45,8 @@ namespace Game.Tests
 			Assert.Equal(levels, UIManager.SharedInstance.UnlockedLevelNumber == 5);
 			Assert.Equal(!levels, Play.IsActive("UnlockLevels"));
 			Assert.Equal(heroes, UserHeroController.SharedInstance.IsAllHeroesUnlocked());
+			for (int i = 1; i < 5; i++)
+				Assert.Equal(heroes || i == hero, PlayerPrefs.GetInt("_isHeroUnlocked" + i) == 1);
 			Play.Run("click Back");
 			Assert.Equal(!heroes, Play.IsActive("UnlockHeroes"));
 		}
