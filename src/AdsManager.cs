@@ -101,13 +101,13 @@ public class AdsManager : MonoBehaviour
 			MobileAds.Initialize(admobAppID);
 			interstitial = new InterstitialAd(admobInterstitialID);
 			AdRequest request = new AdRequest.Builder()
-				.AddExtra("npa", showPersonalizedAds ? "1" : "0")
+				.AddExtra("npa", showPersonalizedAds ? "0" : "1")
 				.Build();
 			interstitial.LoadAd(request);
 
 			admobRewardBasedVideo = RewardBasedVideoAd.Instance;
 			AdRequest requestRewarded = new AdRequest.Builder()
-			    .AddExtra("npa", showPersonalizedAds ? "1" : "0")
+			    .AddExtra("npa", showPersonalizedAds ? "0" : "1")
 			    .Build();
 
 			// Handlers are attached before the first load so that no reward or close event is
@@ -417,6 +417,7 @@ public class AdsManager : MonoBehaviour
 		{
 			bannerView[index].Hide();
 			bannerView[index].Destroy();
+			bannerView[index] = null;
 		}
 		else if (fbBannerAd != null)
 		{
@@ -484,7 +485,7 @@ public class AdsManager : MonoBehaviour
 		//Facebook Interstitials
 		if (fbInterstitialAd == null && !isFBInterstitialLoaded)
 		{
-			fbInterstitialAd = new AudienceNetwork.InterstitialAd(fbInterstitialPlacementID);
+			AudienceNetwork.InterstitialAd ad = fbInterstitialAd = new AudienceNetwork.InterstitialAd(fbInterstitialPlacementID);
 
 			fbInterstitialAd.Register(gameObject);
 
@@ -496,12 +497,9 @@ public class AdsManager : MonoBehaviour
 
 			fbInterstitialAd.interstitialAdDidClose = () =>
 			{
-				// The interstitial ad is closed.
-				if (fbInterstitialAd != null)
-				{
-					fbInterstitialAd.Dispose();
-					fbInterstitialAd = null;
-				}
+				// The interstitial ad is closed. ShowInterstitial has already cleared the field, so
+				// the ad that closed is disposed through its own reference.
+				ad.Dispose();
 			};
 
 			// Initiate the request to load the ad.
@@ -517,9 +515,10 @@ public class AdsManager : MonoBehaviour
 		//Admob Interstitial
 		if (interstitial == null || !interstitial.IsLoaded())
 		{
+			if (interstitial != null)
+				interstitial.Destroy();
 			interstitial = new InterstitialAd(admobInterstitialID);
-			// Reloads carry no npa extra, unlike the request made in Init.
-			AdRequest request = new AdRequest.Builder().Build();
+			AdRequest request = new AdRequest.Builder().AddExtra("npa", showPersonalizedAds ? "0" : "1").Build();
 			interstitial.LoadAd(request);
 		}
 
@@ -547,8 +546,8 @@ public class AdsManager : MonoBehaviour
 				if (isFBInterstitialLoaded)
 				{
 					fbInterstitialAd.Show();
-					// Cleared so CacheInterstitial creates a new FB ad. The close callback then
-					// sees null and skips Dispose.
+					// Cleared so CacheInterstitial creates a new FB ad. The close callback disposes
+					// the shown one.
 					fbInterstitialAd = null;
 					isFBInterstitialLoaded = false;
 					canShow = true;
@@ -637,7 +636,7 @@ public class AdsManager : MonoBehaviour
 
 			bannerView[index] = new BannerView(admobBannerID, bannerSizeBottom, Configuration.SharedInstance.Banners[index].bannerPosition);
 			
-			AdRequest request = new AdRequest.Builder().Build();
+			AdRequest request = new AdRequest.Builder().AddExtra("npa", showPersonalizedAds ? "0" : "1").Build();
 
 			bannerView[index].LoadAd(request);
 		}
@@ -817,12 +816,14 @@ public class AdsManager : MonoBehaviour
 
         if(pendingBanners!=null)
         {
-            for(int i=0;i<pendingBanners.Count;i++)
-            {
-                ShowBanner(pendingBanners[i]);
-            }
-            // Cleared after the loop. Any index re-queued during the loop is dropped here too.
+            // Cleared before the loop, so an index that ShowBanner queues again waits for the
+            // next click.
+            int[] banners = pendingBanners.ToArray();
             pendingBanners.Clear();
+            for(int i=0;i<banners.Length;i++)
+            {
+                ShowBanner(banners[i]);
+            }
         }
     }
 
@@ -877,7 +878,7 @@ public class AdsManager : MonoBehaviour
 	{
 		//Load New Video
 		AdRequest request = new AdRequest.Builder()
-			.AddExtra("npa", showPersonalizedAds ? "1" : "0")
+			.AddExtra("npa", showPersonalizedAds ? "0" : "1")
 			.Build();
 		admobRewardBasedVideo.LoadAd(request,
 								 admobRewardedVideoID);

@@ -113,10 +113,9 @@ public class BackStackController : MonoBehaviour {
             old_go.SetActive(false);
         }
 
-        // Unlike ReplaceAllWithScene, the new menu is not pushed, so the stack is left empty and
-        // later pops do nothing.
         menuStack.Clear();
 
         menuGo.SetActive(true);
+        menuStack.Push(menuGo);
     }
 }

@@ -52,7 +52,7 @@ public class UIButtons : MonoBehaviour
 	public void OnMainMenuMoreGamesClicked()
 	{
 		print ("exit");
-		FindObjectOfType<ExitDialog> ().ShowDialog ();
+		AdsManager.SharedInstance.ShowMoreGames ();
     }
 
 

@@ -31,7 +31,7 @@ namespace CrossPromoSDK
 		public void InitAd(CrossPromoModel model)
         {
 	        Model = model;
-	        ImageResource resource = null;
+	        ImageResource resource = model.BannerImage;
             smartImage.LoadImage(resource);
         }
 

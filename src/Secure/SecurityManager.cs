@@ -21,12 +21,12 @@ namespace Secure
         private static readonly string IV_KEY = "IV_PLACEHOLDER16";
 
         /// <summary>
-        /// Boxes the value and encrypts its ToString text, so reading it back requires a type whose
-        /// ChangeType can parse that text.
+        /// Boxes the value and encrypts its invariant-culture text, so reading it back requires a
+        /// type whose ChangeType can parse that text.
         /// </summary>
         public static string Encrypt(System.ValueType value)
         {
-            return Encrypt(value.ToString());
+            return Encrypt(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public static string Encrypt(string plainText)
@@ -71,7 +71,7 @@ namespace Secure
             Decrypt(encryptedText, out valueStr);
             try
             {
-                value = (ValueType)System.Convert.ChangeType(valueStr, typeof(ValueType));
+                value = (ValueType)System.Convert.ChangeType(valueStr, typeof(ValueType), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (InvalidCastException)
             {

@@ -1,5 +1,6 @@
 // Stand-in for the AdMob SDK (GoogleMobileAds.Api, GoogleMobileAds.Common). No ad network is
-// reached: a load makes an ad ready, a show prints what was shown and uses the ad up.
+// reached: a load prints its request and makes an ad ready, a show prints what was shown and uses
+// the ad up.
 using System;
 using GoogleMobileAds.Common;
 
@@ -12,10 +13,24 @@ namespace GoogleMobileAds.Api
 
 	public class AdRequest
 	{
+		private readonly string extras;
+
+		private AdRequest(string extras) => this.extras = extras;
+
+		/// <summary>The extras as " key=value" pairs, as a request prints them.</summary>
+		public override string ToString() => extras;
+
 		public class Builder
 		{
-			public Builder AddExtra(string key, string value) => this;
-			public AdRequest Build() => new AdRequest();
+			private string extras = "";
+
+			public Builder AddExtra(string key, string value)
+			{
+				extras += " " + key + "=" + value;
+				return this;
+			}
+
+			public AdRequest Build() => new AdRequest(extras);
 		}
 	}
 
@@ -42,7 +57,12 @@ namespace GoogleMobileAds.Api
 
 		public InterstitialAd(string adUnitId) { }
 
-		public void LoadAd(AdRequest request) => loaded = true;
+		public void LoadAd(AdRequest request)
+		{
+			AdLog.Print("interstitial requested" + request);
+			loaded = true;
+		}
+
 		public bool IsLoaded() => loaded;
 
 		public void Show()
@@ -51,6 +71,8 @@ namespace GoogleMobileAds.Api
 				AdLog.Print("interstitial shown");
 			loaded = false;
 		}
+
+		public void Destroy() => loaded = false;
 	}
 
 	public class Reward : EventArgs { }
@@ -65,7 +87,11 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<Reward> OnAdRewarded;
 		public event EventHandler<EventArgs> OnAdClosed;
 
-		public void LoadAd(AdRequest request, string adUnitId) => loaded = true;
+		public void LoadAd(AdRequest request, string adUnitId)
+		{
+			AdLog.Print("rewarded video requested" + request);
+			loaded = true;
+		}
 		public bool IsLoaded() => loaded;
 
 		/// <summary>The video is watched to the end: rewarded, then closed.</summary>
@@ -85,13 +111,30 @@ namespace GoogleMobileAds.Api
 	public class BannerView
 	{
 		private readonly string description;
+		private bool destroyed;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position) => description = " (" + adSize + ", " + position + ")";
 
-		public void LoadAd(AdRequest request) => Show();
-		public void Show() => AdLog.Print("banner shown" + description);
+		public void LoadAd(AdRequest request)
+		{
+			AdLog.Print("banner requested" + request);
+			Show();
+		}
+
+		/// <summary>A destroyed view shows nothing.</summary>
+		public void Show()
+		{
+			if (!destroyed)
+				AdLog.Print("banner shown" + description);
+		}
+
 		public void Hide() => AdLog.Print("banner hidden" + description);
-		public void Destroy() => AdLog.Print("banner destroyed" + description);
+
+		public void Destroy()
+		{
+			destroyed = true;
+			AdLog.Print("banner destroyed" + description);
+		}
 	}
 }
 

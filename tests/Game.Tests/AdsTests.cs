@@ -124,6 +124,8 @@ namespace Game.Tests
 			Assert.Contains("Admob: banner shown (320x100, TopRight)", Play.Run("call AdsManager.ShowBanner 1"));
 			Assert.Contains("Error: Starter Pack: Banner Index is out of Range, not showing ads. Index = 2", Play.Run("call AdsManager.ShowBanner 2"));
 			Assert.Contains("Admob: banner hidden (320x100, TopRight)", Play.Run("call AdsManager.HideBanner 1"));
+			Play.Run("call AdsManager.DestoryBanner 1");
+			Assert.Contains("Admob: banner shown (320x100, TopRight)", Play.Run("call AdsManager.ShowBanner 1"));
 
 			AdKeysController.BannerPreferences = "FB,Admob";
 			Assert.Contains("FB: banner shown (BANNER_HEIGHT_50, BOTTOM)", Play.Run("call AdsManager.ShowBanner 0"));

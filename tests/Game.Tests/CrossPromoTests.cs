@@ -95,6 +95,7 @@ namespace Game.Tests
 			StartWithGenres(new[] { GameGenreType.Racing }, new GameGenreType[0]);
 			Assert.True(Play.IsActive("CrossPromoInterstitialLandscape"));
 			Assert.True(Play.Component<Image>("AdImage").enabled);
+			Assert.NotNull(Play.Component<Image>("AdImage").sprite);
 			Play.Run("wait 6", "key Escape", "wait 0.1");
 			Assert.False(CrossPromoManager.SharedInstance.IsMoreGamesDisplayed());
 			Assert.False(Play.IsActive("CrossPromoInterstitialLandscape"));

@@ -83,8 +83,13 @@ namespace Game.Tests
 			Assert.False(Play.IsActive("PrivacyDialog"));
 
 			Play.Run("click PrivacyPolicy", "click Disagree");
-			Play.ToMainMenu(keepPrefs: true);
+			string output = Play.ToMainMenu(keepPrefs: true);
 			Assert.False(Play.Get<bool>(AdsManager.SharedInstance, "showPersonalizedAds"));
+			// npa=1 asks AdMob for non-personalized ads, on the first loads and on every reload.
+			Assert.Contains("Admob: interstitial requested npa=1", output);
+			Assert.Contains("Admob: rewarded video requested npa=1", output);
+			Assert.Contains("Admob: banner requested npa=1", output);
+			Assert.Contains("Admob: interstitial requested npa=1", Play.Run("call AdsManager.ShowAds MainMenu"));
 			Assert.False(Play.IsActive("PrivacyDialog"));
 		}
 

@@ -18,7 +18,8 @@ namespace Game.Tests
 		private static readonly string promoUrl = Scenes.PromoUrl;
 		private static StringWriter output = new StringWriter();
 
-		public static void Start(string promos = null, bool keepPrefs = false)
+		/// <summary>Starts the splash scene and returns what the start printed.</summary>
+		public static string Start(string promos = null, bool keepPrefs = false)
 		{
 			Console.SetOut(output = new StringWriter());
 			Engine.Reset();
@@ -30,13 +31,13 @@ namespace Game.Tests
 				typeof(ThirdParty.IAP.IAPManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Scenes.PromoUrl = promos ?? promoUrl;
 			Scenes.Start();
+			return output.ToString();
 		}
 
 		/// <summary>Starts, waits for scene 1 and closes the more-games list.</summary>
 		public static string ToMainMenu(bool keepPrefs = false)
 		{
-			Start(null, keepPrefs);
-			return Run("wait 6", "click Play");
+			return Start(null, keepPrefs) + Run("wait 6", "click Play");
 		}
 
 		/// <summary>From the main menu to level 1.</summary>
