@@ -18,22 +18,22 @@ public class StoreView : MonoBehaviour
 
     public void OnNoAdsClicked()
     {
-        PurchaseNonConsumableItem(0);
+        PurchaseNonConsumableItem(GameProductType.NO_ADS);
     }
 
     public void OnUnlockLevelsClickedClicked()
     {
-        PurchaseNonConsumableItem(1);
+        PurchaseNonConsumableItem((int)StarterPack.Configuration.Instance_IAPs.unlock_all_levels);
     }
 
     public void OnUnlockHeroesClickedClicked()
     {
-        PurchaseNonConsumableItem(2);
+        PurchaseNonConsumableItem((int)StarterPack.Configuration.Instance_IAPs.unlock_all_skins);
     }
 
     public void OnGetAllClicked()
     {
-        PurchaseNonConsumableItem(3);
+        PurchaseNonConsumableItem((int)StarterPack.Configuration.Instance_IAPs.all_access);
     }
 
     /// <summary>

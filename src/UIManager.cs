@@ -216,7 +216,7 @@ public class UIManager : MonoBehaviour {
 	 * PRODUCT BUTTON EVENTS 
 	 * *******************/
 	public void OnNoAdsClicked() {
-		IAPController.SharedInstance.PurchaseNonConsumableProduct (0);
+		IAPController.SharedInstance.PurchaseNonConsumableProduct (GameProductType.NO_ADS);
 	}
 
 	public void OnRestoreClicked() {
@@ -299,7 +299,7 @@ public class UIManager : MonoBehaviour {
 	 * LEVELS MENU BUTTON EVENTS
 	 * ********************/
 	public void OnUnlockAllLevelsClicked() {
-		IAPController.SharedInstance.PurchaseNonConsumableProduct (1);
+		IAPController.SharedInstance.PurchaseNonConsumableProduct ((int)StarterPack.Configuration.Instance_IAPs.unlock_all_levels);
 	}
 
 	/* ******************
@@ -320,7 +320,7 @@ public class UIManager : MonoBehaviour {
 	 * HERO CUSTOMIZATION EVENTS
 	 * ********************/
 	public void OnUnlockAllHeroesClicked() {
-		IAPController.SharedInstance.PurchaseNonConsumableProduct (2);
+		IAPController.SharedInstance.PurchaseNonConsumableProduct ((int)StarterPack.Configuration.Instance_IAPs.unlock_all_skins);
 	}
 
 	/* ******************
