@@ -16,7 +16,7 @@ public class AutoChangeLight : MonoBehaviour {
     void changeColor()
     {
         a = color[Random.Range(0, color.Length)];
-        float rate = Mathf.Sin(Time.time - starttime) * 1;
+        float rate = Mathf.Sin(Time.time - starttime);
         light.color = Color.Lerp(a, b, rate);
         b = color[Random.Range(0, color.Length)];
     }

@@ -76,7 +76,7 @@ public class UserHeroController : MonoBehaviour
     public bool IsUserHeroUnlocked(int index)
     {
         if (index >= 0 && index < userHeroUnlockMeta.Length)
-            return !userHeroUnlockMeta[index].isLocked || (PlayerPrefs.GetInt("_isHeroUnlocked" + index, 0) == 1 ? true : false);
+            return !userHeroUnlockMeta[index].isLocked || PlayerPrefs.GetInt("_isHeroUnlocked" + index, 0) == 1;
         return false;
     }
 

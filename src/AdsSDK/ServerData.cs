@@ -12,10 +12,6 @@ namespace AdsSDK
     {
         private static ServerData _instance;
 
-        public ServerData()
-        {
-        }
-
         private void Awake()
         {
             // Keeps the first instance. Later copies destroy their whole GameObject.

@@ -31,8 +31,7 @@ namespace CrossPromoSDK
 		public void InitAd(CrossPromoModel model)
         {
 	        Model = model;
-	        ImageResource resource = model.BannerImage;
-            smartImage.LoadImage(resource);
+            smartImage.LoadImage(model.BannerImage);
         }
 
         public void ShowAd()
