@@ -14,7 +14,6 @@ public class UIButtons : MonoBehaviour
     public GameObject character;
 
 	// Use this for initialization
-	[HideInInspector]
 	void Start ()
     {
         // Overwrites any Inspector value with the first child of the MainCamera-tagged object;
@@ -64,8 +63,8 @@ public class UIButtons : MonoBehaviour
 	public void OnMainMenuLikeUsClicked() {
 		string url = string.Empty;
 		switch (AdsManager.SharedInstance.AccountUsed) {
-		// Only the default AccountTitle sets a link; other accounts open the initial value.
-		case default(AccountTitle):
+		// Only CaldaTro sets a link; other accounts open the initial value.
+		case AccountTitle.CaldaTro:
 			url = "https://www.facebook.com/examplegamestudio/";
 			break;
 		}
