@@ -1,13 +1,13 @@
 using UnityEngine;
 
 public class PlayerCombo : MonoBehaviour {
-	private int scount;
-	private int pcount;
-	private int ecount;
-	private int lcount;
-	private int spcount;
-	private int hocount;
-	private int hycount;
+	private int superJumpCount;
+	private int powerHitCount;
+	private int extremeFireBallCount;
+	private int lightFireBallCount;
+	private int superPunchCount;
+	private int hoyokuSenCount;
+	private int hyakuretSukyCount;
 
     #region Mono
 
@@ -21,32 +21,32 @@ public class PlayerCombo : MonoBehaviour {
 		if (player != null && player.playerNum == 1 && UFE.gameMode == GameMode.TrainingRoom) {
 			 // Alert names must match exactly, including case; any other alert is not counted.
 			 if (newString == "Super Jump") {
-					scount = scount + 1;
-					print( newString+scount);
+					superJumpCount = superJumpCount + 1;
+					print( newString+superJumpCount);
 				}
 			else if(newString == "Power Hit"){
-					pcount = pcount + 1;
-					print( newString+pcount);
+					powerHitCount = powerHitCount + 1;
+					print( newString+powerHitCount);
 			}
 			else if(newString == "Extreme FireBall"){
-					ecount = ecount + 1;
-					print( newString+ecount);
+					extremeFireBallCount = extremeFireBallCount + 1;
+					print( newString+extremeFireBallCount);
 			}
 			else if(newString == "Light FireBall"){
-					lcount = lcount + 1;
-					print( newString+lcount);
+					lightFireBallCount = lightFireBallCount + 1;
+					print( newString+lightFireBallCount);
 			}
 			else if(newString == "Super Punch"){
-					spcount = spcount + 1;
-					print( newString+spcount);
+					superPunchCount = superPunchCount + 1;
+					print( newString+superPunchCount);
 			}
 			else if(newString == "Hoyoku Sen"){
-					hocount = hocount + 1;
-					print( newString+hocount);
+					hoyokuSenCount = hoyokuSenCount + 1;
+					print( newString+hoyokuSenCount);
 			}
 			else if(newString == "Hyakuret Suky"){
-					hycount = hycount + 1;
-					print( newString+hycount);
+					hyakuretSukyCount = hyakuretSukyCount + 1;
+					print( newString+hyakuretSukyCount);
 			}
 
 
